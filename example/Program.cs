@@ -122,7 +122,7 @@ public static class Commands
                     if (value is UnityEngine.Object o)
                         return o == null ? "null" : o.name;
                     if (value is IEnumerable list && !(value is string))
-                        return "[" + string.Join(" ", list.Cast<object>().Select(v => v is UnityEngine.Object u && u != null ? u.name : v?.ToString() ?? "null")) + "]";
+                        return "[" + string.Join(" ", list.Cast<object>().Select(v => v is UnityEngine.Object u ? (u != null ? u.name : "null") : v?.ToString() ?? "null")) + "]";
                     return value is float v ? v.ToString("0.###", CultureInfo.InvariantCulture) : value?.ToString().Replace("\n", "\\n") ?? "null";
                 }
                 catch (TargetInvocationException)
