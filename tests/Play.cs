@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The tests share the engine's static state, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// Drives the game as the example host does: its scene builders and its typed commands.
+static class Play
+{
+    public static void Open(string scene)
+    {
+        Scenes.Boot(scene);
+        EngineHost.Frame();
+    }
+
+    public static void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+            Commands.Run(line, TextWriter.Null);
+    }
+
+    public static void Wait(double seconds) => Run(FormattableString.Invariant($"wait {seconds}"));
+
+    public static void Tap(int pad, string control) => Run($"press {pad} {control}", "wait 0.04", $"release {pad} {control}", "wait 0.04");
+
+    public static GameObject Find(string name) => Commands.Find(name);
+    public static T Get<T>(string name) => Find(name).GetComponent<T>();
+    public static string Scene => SceneManager.GetActiveScene().name;
+
+    // From the title, through ready-up, to a running domination round.
+    public static void ToRound()
+    {
+        Open("TitleScreen");
+        Tap(0, "Action1");
+        Wait(3.5);
+        Run("press 0 Menu", "press 1 Menu", "press 2 Menu", "press 3 Menu", "wait 0.1");
+        Wait(7.5);
+    }
+}
