@@ -73,6 +73,7 @@ public class UIJuice : MonoBehaviour {
         if (rocket_vibrate) {
             float random1 = starting_pos.x + Random.Range(-0.2f, 0.2f);
             float random2 = starting_pos.y + Mathf.Sin(Time.time * 10.0f) * 0.2f;
+            rocket.transform.position = new Vector2(random1, random2);
 
             // if team 1's score becomes greater than team 2's score while already playing the team 2's rocket, stop it and update the new one
             if (flag_manager.scores[0] > flag_manager.scores[1] && winning == "soviets") {

@@ -25,6 +25,24 @@ static class Play
 
     public static void Tap(int pad, string control) => Run($"press {pad} {control}", "wait 0.04", $"release {pad} {control}", "wait 0.04");
 
+    // Runs frames until done holds, for at most max seconds.
+    public static void Until(Func<bool> done, double max = 30)
+    {
+        for (int i = 0; i < max * 50 && !done(); i++)
+            EngineHost.Frame();
+        Xunit.Assert.True(done());
+    }
+
+    // A large asteroid that stays in bounds; still once it has started.
+    public static Asteroid Rock(float x, float y)
+    {
+        var rock = UnityEngine.Object.Instantiate(Scenes.Prefab("LargeAsteroid"), new Vector3(x, y, 0), Quaternion.identity).GetComponent<Asteroid>();
+        rock.x_destroy_pos = rock.y_destroy_pos = 100;
+        EngineHost.Frame();
+        rock.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        return rock;
+    }
+
     public static GameObject Find(string name) => Commands.Find(name);
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
     public static string Scene => SceneManager.GetActiveScene().name;
@@ -36,6 +54,6 @@ static class Play
         Tap(0, "Action1");
         Wait(3.5);
         Run("press 0 Menu", "press 1 Menu", "press 2 Menu", "press 3 Menu", "wait 0.1");
-        Wait(7.5);
+        Until(() => Scene == "domination_mode");
     }
 }
