@@ -110,7 +110,7 @@ public class JobTests
         Wait(2.1);
         Assert.Equal(2, Resources.FindObjectsOfTypeAll<Rocket>().Count(r => r.gameObject.activeInHierarchy));
         Until(() => !p1.GetComponent<PlayerDamage>().respawning);
-        Assert.True(Vector3.Distance(p1.transform.position, new Vector3(-5.8f, 4.3f)) < 0.1f);
+        Assert.True(Near(p1.transform.position, new Vector3(-5.8f, 4.3f)));
         Assert.False(Get<Text>("GameInstruction").enabled);
         Assert.Contains(0.3f, Enumerable.Range(0, 10).Select(i => { Wait(0.02); return p1.GetComponent<SpriteRenderer>().color.a; }));
 
@@ -122,5 +122,183 @@ public class JobTests
         Wait(1);
         Assert.Equal(5, Camera.main.transform.position.x, 1);
         Assert.Equal(2.5, Find("ForeFrontStars").transform.position.x, 1);
+    }
+
+    [Fact]
+    public void PlayersMoveJumpAndJoinPlanetsAndSurfaces()
+    {
+        Open("domination_mode");
+        GameObject p1 = Find("P1");
+        PlayerMovement movement = p1.GetComponent<PlayerMovement>();
+        Run("touch P1 Planetoid1", "wait 0.04");
+        Assert.Equal(Find("Planetoid1").transform, p1.transform.parent);
+        Assert.True(movement.on_surface);
+        Vector2 up = Find("Planetoid1").transform.position - p1.transform.position;
+        Wait(0.02);
+        Assert.Equal((Mathf.Atan2(up.y, up.x) * Mathf.Rad2Deg + 450) % 360, p1.transform.eulerAngles.z, 0);
+
+        Run("stick 0 Left -1 0", "wait 0.04");
+        Assert.True(p1.GetComponent<SpriteRenderer>().flipX && p1.GetComponent<Animator>().GetBool("moving"));
+        Run("stick 0 Left 0 0", "wait 0.04");
+        Assert.False(p1.GetComponent<Animator>().GetBool("moving"));
+        Vector2 before = p1.GetComponent<Rigidbody2D>().velocity;
+        Tap(0, "Action1");
+        Assert.True((p1.GetComponent<Rigidbody2D>().velocity - before).magnitude > 8);
+
+        Run("part P1 Planetoid1", "wait 0.04");
+        Assert.True(p1.transform.parent == null && !movement.on_surface);
+        Run("touch P1 Surface", "wait 0.04");
+        Assert.True(movement.on_surface);
+        Run("part P1 Surface", "wait 0.04");
+        Assert.False(movement.on_surface);
+    }
+
+    [Fact]
+    public void TheStickAimsTheGunUnlessAClawIsOut()
+    {
+        Open("domination_mode");
+        Run("touch P1 Planetoid1", "stick 0 Left 1 -1", "stick 0 Right 1 1", "wait 0.04");
+        Transform p1 = Find("P1").transform, gun = p1.GetComponentInChildren<GravityGun>().transform;
+        Assert.Equal(45, gun.eulerAngles.z, 1);
+        Assert.True(gun.position - p1.position == new Vector3(1, 1, 0).normalized / 2.2f);
+        Assert.Equal(Color.white, gun.GetComponent<SpriteRenderer>().color);
+        Run("press 0 RightBumper", "stick 0 Right -1 1", "wait 0.04");
+        Assert.InRange(gun.eulerAngles.z, 40, 50);
+        Assert.Equal(Color.red, gun.GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void TheClawPushesPlayersAndBringsAnAsteroidToTheGun()
+    {
+        Open("domination_mode");
+        Run("touch P1 Planetoid1", "touch P3 Planetoid2", "stick 0 Right 1 1", "press 0 RightBumper", "wait 0.04");
+        GravityGun gun = Find("P1").transform.GetComponentInChildren<GravityGun>();
+        GameObject claw = gun.claw_instance;
+        Assert.NotNull(Find("Rope(Clone)"));
+        Vector2 before = Get<Rigidbody2D>("P3").velocity;
+        EngineHost.Touch(claw, Find("P3"));
+        Wait(0.04);
+        Assert.True((Get<Rigidbody2D>("P3").velocity - before).magnitude > 25);
+        Until(() => claw == null);
+        Assert.Null(Find("Rope(Clone)"));
+
+        Run("release 0 RightBumper", "wait 1", "press 0 RightBumper", "wait 0.04");
+        claw = gun.claw_instance;
+        Asteroid rock = Rock(0, 0);
+        EngineHost.Touch(claw, rock.gameObject);
+        Wait(0.04);
+        Assert.True(rock.transform.parent == claw.transform && rock.GetComponent<Rigidbody2D>().isKinematic && rock.hookCounter > 0);
+        Assert.Equal("closed_claw", claw.GetComponent<SpriteRenderer>().sprite.name);
+        Until(() => claw == null);
+        Assert.True(rock.transform.parent == gun.transform && gun.asteroid_instance == rock.gameObject);
+        Assert.True(Near(rock.transform.localPosition, new Vector3(5.5f, 0, 0)));
+    }
+
+    [Fact]
+    public void RBThrowsTheHeldAsteroidOrForgetsOneThatLeft()
+    {
+        Open("domination_mode");
+        Run("touch P1 Planetoid1", "stick 0 Right 1 1", "wait 0.04");
+        GravityGun gun = Find("P1").transform.GetComponentInChildren<GravityGun>();
+        Asteroid rock = Rock(0, 0);
+        rock.transform.parent = gun.transform;
+        gun.CapturedAsteroid(rock.gameObject);
+        Vector2 aim = (gun.transform.position - gun.transform.parent.position).normalized;
+        Tap(0, "RightBumper");
+        Vector2 v = rock.GetComponent<Rigidbody2D>().velocity;
+        Assert.True(Mathf.Abs(v.magnitude - 10) < 0.01f && (v.normalized - aim).magnitude < 0.05f && rock.transform.parent == null);
+        Assert.True(rock.shot_asteroid && rock.player_that_shot_asteroid == 0 && gun.asteroid_instance == null);
+
+        Asteroid lost = Rock(0, 0);
+        gun.CapturedAsteroid(lost.gameObject);
+        Wait(1);
+        Tap(0, "RightBumper");
+        Assert.True(gun.asteroid_instance == null && !lost.shot_asteroid && gun.claw_instance == null);
+    }
+
+    [Fact]
+    public void SpawnersSendAsteroidsThatShatterOutOfBoundsOrInACrash()
+    {
+        Open("domination_mode");
+        Wait(0.04);
+        Asteroid first = Find("Asteroids").transform.GetComponentInChildren<Asteroid>();
+        Assert.Equal("down", first.direction);
+        Assert.InRange(first.transform.position.y, 10, 11);
+        Wait(0.04);
+        Vector2 v = first.GetComponent<Rigidbody2D>().velocity;
+        Assert.True(v.y <= -1 && v.y >= -5 && first.GetComponent<Rigidbody2D>().rotation != 0);
+        Until(() => !first.GetComponent<Collider2D>().enabled);
+        Vector3 end = first.transform.position;
+        Assert.True(Mathf.Abs(end.x) > 20 || Mathf.Abs(end.y) > 12);
+        Assert.Equal(0, first.GetComponent<SpriteRenderer>().color.a);
+        Assert.Equal(first.transform, Find("BrokenAsteroid(Clone)").transform.parent);
+        Wait(0.16);
+        Assert.True(first == null);
+        Until(() => Get<Animation>("MeteorShowerText").isPlaying, 40);
+
+        GravityGun gun = Find("P1").transform.GetComponentInChildren<GravityGun>();
+        Asteroid held = Rock(0, 0), shot = Rock(0, 0), free = Rock(0, 0);
+        held.transform.parent = gun.transform;
+        held.IsHooked();
+        shot.ShotAsteroid(2);
+        EngineHost.Touch(held.gameObject, free.gameObject);
+        Wait(0.04);
+        Assert.True(held.GetComponent<Collider2D>().enabled && !free.GetComponent<Collider2D>().enabled);
+        EngineHost.Touch(held.gameObject, shot.gameObject);
+        Wait(0.04);
+        Assert.False(held.GetComponent<Collider2D>().enabled || shot.GetComponent<Collider2D>().enabled);
+    }
+
+    [Fact]
+    public void AHitKnocksThePlayerSpawnsPiecesAndGivesAShortInvulnerability()
+    {
+        Open("domination_mode");
+        Run("touch P3 Planetoid2", "wait 0.04");
+        Rigidbody2D body = Get<Rigidbody2D>("P3");
+        Asteroid rock = Rock(6, 0);
+        Vector2 before = body.velocity;
+        EngineHost.Touch(Find("P3"), rock.gameObject);
+        Wait(0.04);
+        Assert.True((body.velocity - before).magnitude > 9 && !rock.GetComponent<Collider2D>().enabled);
+        Indicator[] pieces = Find("Indicators").transform.GetComponentsInChildren<Indicator>();
+        Assert.Equal(5, pieces.Length);
+        Assert.Equal("indicator1", pieces[1].GetComponent<SpriteRenderer>().sprite.name);
+
+        Asteroid second = Rock(6, 0);
+        before = body.velocity;
+        EngineHost.Touch(Find("P3"), second.gameObject);
+        Wait(0.04);
+        Assert.True((body.velocity - before).magnitude < 2 && !second.GetComponent<Collider2D>().enabled);
+        Wait(1);
+        Assert.True(pieces.All(p => p == null));
+
+        Asteroid own = Rock(6, 0);
+        own.transform.parent = Find("P3").transform.GetComponentInChildren<GravityGun>().transform;
+        EngineHost.Touch(Find("P3"), own.gameObject);
+        Wait(0.02);
+        Assert.True(Near(own.transform.localPosition, new Vector3(1.5f, 0, 0)) && own.GetComponent<Collider2D>().enabled, own.transform.localPosition + " " + own.GetComponent<Collider2D>().enabled);
+    }
+
+    [Fact]
+    public void APlayerOffScreenIsHiddenFetchedByRocketAndRespawned()
+    {
+        Open("domination_mode");
+        Camera.main.orthographicSize = 12; // a wider view, which the rocket leaves after its 3 s
+        GameObject p1 = Find("P1");
+        p1.transform.position = new Vector3(30, 0, 0);
+        Wait(0.04);
+        Assert.True(p1.GetComponent<PlayerDamage>().respawning && p1.transform.position.x == 100);
+        Wait(2.04);
+        Rocket rocket = Object.FindObjectOfType<Rocket>();
+        Assert.True(rocket.GetComponent<Rigidbody2D>().velocity == Vector2.up * 9);
+        Assert.Equal("usa_rocket", rocket.GetComponent<SpriteRenderer>().sprite.name);
+        Until(() => rocket.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
+        Assert.True(rocket.transform.position.y > 4.1f);
+        Until(() => !p1.GetComponent<PlayerDamage>().respawning);
+        Assert.True(p1.transform.position == new Vector3(-5.6f, 4.13f, 0) && p1.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
+        Wait(0.3);
+        Assert.True(rocket.GetComponent<Rigidbody2D>().velocity == Vector2.up * 9);
+        Until(() => rocket == null);
+        Assert.True(p1.GetComponent<PlayerStatus>().healthStatus.All(image => image.enabled));
     }
 }

@@ -43,6 +43,8 @@ static class Play
         return rock;
     }
 
+    public static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
+
     public static GameObject Find(string name) => Commands.Find(name);
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
     public static string Scene => SceneManager.GetActiveScene().name;

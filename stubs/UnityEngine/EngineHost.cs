@@ -30,8 +30,8 @@ namespace UnityEngine
         {
             Load();
             Time.frameCount++;
+            now += 0.02 * Time.timeScale;
             Time.deltaTime = 0.02f * Time.timeScale;
-            now += Time.deltaTime;
             Time.time = (float)now;
             foreach (MonoBehaviour b in Scripts())
                 if (!b.started && b.isActiveAndEnabled)
@@ -54,7 +54,7 @@ namespace UnityEngine
             CheckVisibility();
             RunCoroutines(true);
             foreach (var d in destroys.ToArray())
-                if (d.time <= now + 1e-9)
+                if (d.time <= now + 1e-6)
                 {
                     destroys.Remove(d);
                     DestroyNow(d.obj);
@@ -210,7 +210,7 @@ namespace UnityEngine
             {
                 if (c.done || c.frame >= Time.frameCount && !endOfFrame)
                     continue;
-                if (endOfFrame ? c.wait is WaitForEndOfFrame : c.wait is double t ? t <= now + 1e-9 : !(c.wait is YieldInstruction))
+                if (endOfFrame ? c.wait is WaitForEndOfFrame : c.wait is double t ? t <= now + 1e-6 : !(c.wait is YieldInstruction))
                     Step(c);
             }
             coroutines.RemoveAll(c => c.done);

@@ -89,8 +89,6 @@ namespace UnityEngine
             return false;
         }
 
-        public Transform GetChild(int index) => children[index];
-
         // By index, so a loop that reparents the child it is on does not throw.
         public IEnumerator GetEnumerator()
         {
