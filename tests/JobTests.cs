@@ -301,4 +301,220 @@ public class JobTests
         Until(() => rocket == null);
         Assert.True(p1.GetComponent<PlayerStatus>().healthStatus.All(image => image.enabled));
     }
+
+    [Fact]
+    public void APlayerInRangeCapturesTheFlagUnlessItsOwnerIsThere()
+    {
+        Open("domination_mode");
+        Flag flag = Get<Flag>("Flag1");
+        Transform planet = Find("Planetoid1").transform, center = Find("Center").transform;
+        float radius = Vector3.Distance(planet.position, center.position);
+        Vector3 start = planet.position;
+        Run("touch P1 Planetoid1", "wait 1");
+        Assert.True(flag.capture_percent < 0 && flag.owner == 0 && flag.transform.localPosition.y > -3);
+        Assert.Equal("flag1_3", flag.GetComponent<SpriteRenderer>().sprite.name);
+        Until(() => flag.owner == 1);
+        Wait(1);
+        Assert.Equal(-120, flag.capture_percent, 3);
+        Assert.Equal(1.2f, flag.transform.localPosition.y, 3);
+        Assert.Equal("flag1_1", flag.GetComponent<SpriteRenderer>().sprite.name);
+
+        Run("touch P3 Planetoid1", "wait 1");
+        Assert.Equal(-120, flag.capture_percent, 3);
+        Run("part P1 Planetoid1", "wait 1");
+        Assert.True(flag.capture_percent > -120);
+
+        Assert.True(Near(flag.transform.parent.position, planet.position + new Vector3(0, 2.2f, 0)));
+        Assert.Equal(radius, Vector3.Distance(planet.position, center.position), 3);
+        Assert.NotEqual(start, planet.position);
+        Assert.StartsWith("planet", planet.GetComponent<SpriteRenderer>().sprite.name);
+    }
+
+    [Fact]
+    public void OwnedFlagsScoreUntilATeamWinsAndItsVictoryLoads()
+    {
+        Open("domination_mode");
+        FlagManager flags = Get<FlagManager>("FlagManager");
+        flags.max_score = 3;
+        Run("touch P1 Planetoid1");
+        Until(() => flags.scores[0] == 1);
+        Wait(0.02);
+        Assert.Equal(1, Get<Slider>("USScore").value);
+        Until(() => GameManager.Instance.winning_team == 1);
+        Image fader = Get<Image>("Fader");
+        Until(() => fader.color.a == 1);
+        Wait(0.04);
+        AudioSource music = GameManager.Instance.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying && music.clip.name == "usa_anthem");
+        Until(() => Scene == "VictoryUS");
+        Assert.Equal(0, fader.color.a);
+        Wait(0.04);
+        Assert.True(GameManager.Instance.gameOver);
+    }
+
+    [Fact]
+    public void TheLeadingTeamsRushShowsPastEightyPercent()
+    {
+        Open("domination_mode");
+        FlagManager flags = Get<FlagManager>("FlagManager");
+        flags.max_score = 100;
+        flags.scores[1] = 81;
+        Wait(0.1);
+        Assert.True(Get<ParticleSystem>("SovietParticles").isPlaying && !Get<ParticleSystem>("USAParticles").isPlaying);
+        Assert.True(Get<Slider>("SovietScore").transform.localScale.y > 1);
+        Assert.False(Near(Find("EndRocket").transform.position, new Vector3(0, 8, 0)));
+        flags.scores[0] = 90;
+        Wait(0.04);
+        Assert.True(Get<ParticleSystem>("USAParticles").isPlaying && !Get<ParticleSystem>("SovietParticles").isEmitting);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndTheMenuContinuesRestartsOrExits()
+    {
+        Open("domination_mode");
+        Tap(0, "Menu");
+        Assert.True(GameManager.Instance.paused && Time.timeScale == 0 && Find("PauseCanvas").activeSelf);
+        Tap(0, "Action1");
+        Assert.True(!GameManager.Instance.paused && Time.timeScale == 1 && !Find("PauseCanvas").activeSelf);
+
+        GameObject flags = Find("FlagManager");
+        Run("press 0 Menu", "wait 0.04", "release 0 Menu", "press 0 DPadDown", "wait 0.04", "release 0 DPadDown");
+        Tap(0, "DPadRight");
+        Assert.Equal(1, Get<Image>("Restart_Background").color.a);
+        Tap(0, "Action1");
+        Until(() => flags == null && Scene == "domination_mode");
+
+        Tap(0, "Menu");
+        Tap(0, "DPadDown");
+        Assert.Equal(1, Get<Image>("Exit_Background").color.a);
+        Tap(0, "Action1");
+        Until(() => Scene == "TitleScreen");
+    }
+
+    [Fact]
+    public void AfterTheGameStartGoesToTheTitleAndYPlaysAgain()
+    {
+        ToRound();
+        GameManager gm = GameManager.Instance;
+        gm.DomRoundOver(2);
+        Until(() => gm.gameOver);
+        Assert.Equal("VictorySoviets", Scene);
+        Tap(1, "Menu");
+        Assert.Equal("TitleScreen", Scene);
+        AudioSource music = gm.GetComponent<AudioSource>();
+        Assert.True(music.clip.name == "background_music" && music.volume == 0.5f && !gm.GetComponent<Parallax>().enabled);
+        Wait(4);
+        Assert.Equal("TitleScreen", Scene);
+        Tap(0, "Action1");
+        Until(() => Scene == "ReadyUp");
+
+        for (int pad = 0; pad < 4; pad++)
+            Tap(pad, "Menu");
+        Until(() => Scene == "domination_mode");
+        gm.DomRoundOver(1);
+        Until(() => gm.gameOver);
+        Tap(3, "Action4");
+        Assert.False(gm.gameOver);
+        Until(() => Scene == "domination_mode");
+    }
+
+    [Fact]
+    public void TheEliminationRoundEndsWhenATeamHasNoPlayersLeft()
+    {
+        Open("planetoid");
+        PlayerStatus p1 = Get<PlayerStatus>("P1");
+        GameObject p2 = Find("P2");
+        for (int exit = 1; exit <= 4; exit++)
+        {
+            Wait(exit > 1 ? 4.2 : 0);
+            p1.transform.position = p2.transform.position = new Vector3(30, 0, 0);
+            Wait(0.02);
+            Assert.False(p1.healthStatus[4 - exit].enabled);
+        }
+        Assert.False(p1.gameObject.activeSelf || p2.activeSelf);
+        Until(() => Scene == "VictorySoviets");
+    }
+
+    [Fact]
+    public void TheFreeFlyCameraMovesTurnsAndChangesPace()
+    {
+        Open("TitleScreen");
+        CameraScroll fly = CameraScroll.main;
+        Run("key w", "key d", "key e", "wait 0.5", "keyup w", "keyup d", "keyup e");
+        Vector3 p = fly.transform.position;
+        Assert.True(p.x > 0 && p.y > 0 && p.z > 0);
+        float speed = fly.velocity.magnitude;
+        Run("key n", "wait 0.1", "keyup n");
+        Assert.True(fly.velocity.magnitude < speed);
+        Run("key b", "wait 0.02", "keyup b");
+        Assert.True(fly.velocity == Vector3.zero);
+        Run("key r", "wait 0.1", "keyup r");
+        Assert.Equal(1, fly.acceleration);
+        Run("key t", "wait 0.02", "keyup t");
+        Assert.Equal(2, fly.acceleration);
+        Run("axis Mouse ScrollWheel 1", "wait 0.02", "axis Mouse ScrollWheel 0");
+        Assert.Equal(110, fly.speed);
+        Run("key mouse 1", "axis Mouse X 2", "wait 0.04");
+        Assert.Equal(10, fly.transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void StarsDriftAndTurnBackAndTheRingGetsItsEdge()
+    {
+        Open("VictoryUS");
+        Wait(0.04);
+        Rigidbody2D stars = Get<Rigidbody2D>("Stars");
+        Assert.True(stars.velocity == new Vector2(1.5f, 0) && Get<Rigidbody2D>("StarsAdjacent").velocity == new Vector2(1.5f, 1.5f));
+        Until(() => Time.time > 15.02f);
+        Assert.True(stars.velocity == new Vector2(-1.5f, 0) && Get<SpriteRenderer>("Stars").flipY);
+        Assert.True(Get<Rigidbody2D>("StarsAdjacent").velocity == new Vector2(-1.5f, -1.5f));
+
+        Open("planetoid");
+        Vector2[] edge = Get<EdgeCollider2D>("Annulus").points;
+        Assert.Equal(33, edge.Length);
+        Assert.True(edge.All(point => Mathf.Abs(point.magnitude - 25) < 0.01f) && edge[0] == edge[32]);
+    }
+
+    [Fact]
+    public void CleanUpZonesRemoveWhatTheyTake()
+    {
+        Open("planetoid");
+        Run("touch P1 KillZone", "wait 0.04");
+        Assert.Null(Find("P1"));
+
+        Open("domination_mode");
+        Asteroid rock = Rock(0, 0);
+        Run("touch P2 DestroyZone");
+        EngineHost.Touch(rock.gameObject, Find("DestroyZone"));
+        Wait(0.04);
+        Assert.True(rock == null && Find("P2") != null);
+    }
+
+    [Fact]
+    public void PublicCallsStunRetractScoreAndLoad()
+    {
+        Open("domination_mode");
+        PlayerMovement p1 = Get<PlayerMovement>("P1");
+        Transform gun = Find("P1").transform.GetComponentInChildren<GravityGun>().transform;
+        p1.StunPlayer();
+        Run("stick 0 Right 1 1", "wait 0.04");
+        Assert.True(p1.stunned && Get<SpriteRenderer>("P1").sprite.name == "astronaut_stunned" && gun.eulerAngles.z != 45);
+        Wait(3);
+        Assert.True(!p1.stunned && Get<SpriteRenderer>("P1").sprite.name == "astronaut");
+
+        gun.GetComponent<GravityGun>().FullyRetracted();
+        Wait(0.04);
+        Assert.Equal(Color.red, gun.GetComponent<SpriteRenderer>().color);
+        Wait(1);
+        Assert.Equal(Color.white, gun.GetComponent<SpriteRenderer>().color);
+
+        Get<Flag>("Flag1").owner = 1;
+        Get<Flag>("Flag2").owner = 2;
+        Assert.Equal(3, Get<FlagManager>("FlagManager").GetScore());
+
+        Open("Cinematic");
+        Get<ChangeScene>("StartGame").LoadScene();
+        Wait(0.02);
+        Assert.Equal("TitleScreen", Scene);
+    }
 }

@@ -55,7 +55,8 @@ static class Play
         Open("TitleScreen");
         Tap(0, "Action1");
         Wait(3.5);
-        Run("press 0 Menu", "press 1 Menu", "press 2 Menu", "press 3 Menu", "wait 0.1");
+        for (int pad = 0; pad < 4; pad++)
+            Tap(pad, "Menu");
         Until(() => Scene == "domination_mode");
     }
 }
