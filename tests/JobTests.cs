@@ -60,6 +60,7 @@ public class JobTests
     public void AOnTheTitleCurtainsEveryoneIntoReadyUp()
     {
         Open("TitleScreen");
+        GameManager.Instance.gameMode = "planetoid"; // as after an elimination round
         Tap(2, "Action1");
         Transform curtain = Find("USA_curtain").transform;
         Assert.Equal("domination_mode", GameManager.Instance.gameMode);
