@@ -22,7 +22,7 @@ public static class Scenes
         EngineHost.Reset();
         InputManager.DetachAll();
         for (int i = 0; i < 4; i++)
-            InputManager.AttachDevice(new InputDevice("Pad " + i));
+            InputManager.AttachDevice(new InputDevice());
         prefabs.Clear();
 
         GameObject cam = Make("Main Camera", null, "MainCamera");

@@ -44,20 +44,18 @@ namespace InControl
 
     public sealed class InputDevice
     {
-        public static readonly InputDevice Null = new InputDevice("None");
+        public static readonly InputDevice Null = new InputDevice();
         readonly Dictionary<InputControlType, InputControl> controls = new Dictionary<InputControlType, InputControl>();
         internal int lastInput;
 
-        public InputDevice(string name)
+        public InputDevice()
         {
-            Name = name;
             foreach (InputControlType type in System.Enum.GetValues(typeof(InputControlType)))
                 controls[type] = new InputControl();
             DPad = new TwoAxisInputControl { Up = DPadUp, Down = DPadDown, Left = DPadLeft, Right = DPadRight };
             Direction = new TwoAxisInputControl { x = LeftStickX, y = LeftStickY };
         }
 
-        public string Name { get; }
         public TwoAxisInputControl DPad { get; }
         public TwoAxisInputControl Direction { get; }
 
