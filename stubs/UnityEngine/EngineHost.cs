@@ -26,6 +26,9 @@ namespace UnityEngine
             public int state; // 0 entering, 1 touching, 2 parting
         }
 
+        // One frame: pending Starts, input, the fixed step and contacts (unless paused), Update,
+        // coroutines, visibility, end-of-frame coroutines, destroys and a pending scene load. A load
+        // asked for between frames, as the host's first one is, is done before the frame.
         public static void Frame()
         {
             Load();
