@@ -277,7 +277,7 @@ public class JobTests
         own.transform.parent = Find("P3").transform.GetComponentInChildren<GravityGun>().transform;
         EngineHost.Touch(Find("P3"), own.gameObject);
         Wait(0.02);
-        Assert.True(Near(own.transform.localPosition, new Vector3(1.5f, 0, 0)) && own.GetComponent<Collider2D>().enabled, own.transform.localPosition + " " + own.GetComponent<Collider2D>().enabled);
+        Assert.True(Near(own.transform.localPosition, new Vector3(1.5f, 0, 0)) && own.GetComponent<Collider2D>().enabled);
     }
 
     [Fact]
