@@ -227,13 +227,15 @@ public static class Scenes
         cosmonaut.SetActive(false);
         GameObject astronaut = Player(0, null, -8, 4, false);
         astronaut.name = "Astronaut";
+        astronaut.GetComponent<Rigidbody2D>().isKinematic = true; // floats where it shows until the push
         roots.Remove(rocketSoviet);
         roots.Remove(astronaut);
 
         GameObject asteroid = Object.Instantiate(Prefab("LargeAsteroid"), new Vector3(6, -4, 0), Quaternion.identity);
         asteroid.name = "Asteroid";
-        asteroid.GetComponent<Asteroid>().x_destroy_pos = 30;
-        asteroid.GetComponent<Asteroid>().y_destroy_pos = 20;
+        // Bounds it can't reach before it is flung; its hit on the astronaut is a declared contact.
+        asteroid.GetComponent<Asteroid>().x_destroy_pos = 100;
+        asteroid.GetComponent<Asteroid>().y_destroy_pos = 100;
 
         Make("ArtificialGrav").AddComponent<ArtificialGrav>();
         Planet("Planet", 12, 6, false);
@@ -322,6 +324,7 @@ public static class Scenes
         Make("ForeFrontStars").AddComponent<ForeFrontStarMovement>();
         Spawner("TopSpawner", 0, 11, "x", "down");
         Spawner("LeftSpawner", -19, 0, "y", "right");
+        Make("Destroyer", null, "Destroyer", 40, 0).AddComponent<Collider2D>().isTrigger = true;
 
         if (elimination)
         {

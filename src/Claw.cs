@@ -125,6 +125,7 @@ public class Claw : MonoBehaviour
             {
                 // Kinematic stops physics from pushing the asteroid while the claw carries it.
                 other.gameObject.GetComponent<Rigidbody2D>().isKinematic = true;
+                other.gameObject.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 returning = true;
                 GetComponent<SpriteRenderer>().sprite = closed_claw_sprite;
                 other.transform.parent = transform;

@@ -89,7 +89,7 @@ public class GameManager : MonoBehaviour {
         foreach (InputDevice device in InputManager.Devices)
         {
             inputDevice = device;
-            if (!tutorial && inputDevice.Action1)
+            if (!debug_mode && !tutorial && inputDevice.Action1)
             {
                 gameMode = "domination_mode";
                 tutorial = true;

@@ -67,7 +67,7 @@ public class GravityGun : MonoBehaviour {
 
         
         // Rotation of gun.
-        if(horiz_input!=0 && vert_input!=0)
+        if(horiz_input!=0 || vert_input!=0)
         {
             gun_direction = Mathf.Atan2(vert_input,horiz_input);
             float angle = gun_direction * Mathf.Rad2Deg;
@@ -80,7 +80,7 @@ public class GravityGun : MonoBehaviour {
             }
         }
         
-        if(horiz_input!=0 && vert_input!=0)
+        if(horiz_input!=0 || vert_input!=0)
         {
             gun_position = new Vector3(horiz_input, vert_input, 0).normalized/2.2f;
             transform.position = gun_position + transform.parent.position;

@@ -12,6 +12,7 @@ public class ScrollingAdjacent : MonoBehaviour {
 	void Start () {
         reset_pos = transform.position;
         initial_reset = reset_time;
+        reset_time += Time.time;
         rb2d = GetComponent<Rigidbody2D>();
         //may need to adjust this to accomdiate more scrolling options
         rb2d.velocity = new Vector2(GameManager.Instance.scrollSpeed, GameManager.Instance.scrollSpeed);

@@ -12,6 +12,7 @@ public class ScrollingObject : MonoBehaviour {
 	void Start () {
         reset_pos = transform.position;
         initial_reset = reset_time;
+        reset_time += Time.time;
         rb2d = GetComponent<Rigidbody2D>();
         rb2d.velocity = new Vector2(GameManager.Instance.scrollSpeed, 0);
     }

@@ -13,9 +13,6 @@ public class JobTests
     public void IntroCinematicRunsItsStagesAndAStartsTheTitle()
     {
         Open("Cinematic");
-        Get<Rigidbody2D>("Asteroid").velocity = Vector2.zero;
-        // Kept from leaving the view, whose camera shake would stir the cinematic's camera.
-        Get<PlayerDamage>("Astronaut").enabled = Get<PlayerDamage>("Cosmonaut").enabled = false;
         Camera cam = Camera.main;
         Until(() => Find("Astronaut").activeSelf);
         Assert.True(Get<Rigidbody2D>("RocketUSA").velocity == Vector2.zero && cam.transform.position.x == -11);
@@ -26,6 +23,7 @@ public class JobTests
         Assert.True(Find("Cosmonaut").activeInHierarchy && Find("RocketSoviet").activeSelf);
         Assert.True(Get<Rigidbody2D>("Asteroid").velocity == Vector2.zero);
         Until(() => Get<Rigidbody2D>("Asteroid").velocity.magnitude > 0);
+        Assert.True(Find("Astronaut").transform.position == new Vector3(-8, 4, 0));
         Vector2 line = (Find("Astronaut").transform.position - Find("Asteroid").transform.position).normalized;
         Assert.True(Get<Rigidbody2D>("Asteroid").velocity == line * 15);
         Run("touch Asteroid Astronaut", "wait 0.3");
@@ -139,9 +137,9 @@ public class JobTests
         Assert.Equal((Mathf.Atan2(up.y, up.x) * Mathf.Rad2Deg + 450) % 360, p1.transform.eulerAngles.z, 0);
 
         Run("stick 0 Left -1 0", "wait 0.04");
-        Assert.True(p1.GetComponent<SpriteRenderer>().flipX && p1.GetComponent<Animator>().GetBool("moving"));
+        Assert.True(p1.GetComponent<SpriteRenderer>().flipX && Show("P1").Contains("bools [[moving, True]]"));
         Run("stick 0 Left 0 0", "wait 0.04");
-        Assert.False(p1.GetComponent<Animator>().GetBool("moving"));
+        Assert.Contains("bools [[moving, False]]", Show("P1"));
         Vector2 before = p1.GetComponent<Rigidbody2D>().velocity;
         Tap(0, "Action1");
         Assert.True((p1.GetComponent<Rigidbody2D>().velocity - before).magnitude > 8);
@@ -158,13 +156,13 @@ public class JobTests
     public void TheStickAimsTheGunUnlessAClawIsOut()
     {
         Open("domination_mode");
-        Run("touch P1 Planetoid1", "stick 0 Left 1 -1", "stick 0 Right 1 1", "wait 0.04");
+        Run("touch P1 Planetoid1", "stick 0 Left 1 -1", "stick 0 Right 0 1", "wait 0.04");
         Transform p1 = Find("P1").transform, gun = p1.GetComponentInChildren<GravityGun>().transform;
-        Assert.Equal(45, gun.eulerAngles.z, 1);
-        Assert.True(gun.position - p1.position == new Vector3(1, 1, 0).normalized / 2.2f);
+        Assert.Equal(90, gun.eulerAngles.z, 1);
+        Assert.True(gun.position - p1.position == new Vector3(0, 1, 0) / 2.2f);
         Assert.Equal(Color.white, gun.GetComponent<SpriteRenderer>().color);
         Run("press 0 RightBumper", "stick 0 Right -1 1", "wait 0.04");
-        Assert.InRange(gun.eulerAngles.z, 40, 50);
+        Assert.InRange(gun.eulerAngles.z, 85, 95);
         Assert.Equal(Color.red, gun.GetComponent<SpriteRenderer>().color);
     }
 
@@ -186,12 +184,14 @@ public class JobTests
         Run("release 0 RightBumper", "wait 1", "press 0 RightBumper", "wait 0.04");
         claw = gun.claw_instance;
         Asteroid rock = Rock(0, 0);
+        rock.GetComponent<Rigidbody2D>().velocity = new Vector2(1, -2); // drifting, as spawned
         EngineHost.Touch(claw, rock.gameObject);
         Wait(0.04);
         Assert.True(rock.transform.parent == claw.transform && rock.GetComponent<Rigidbody2D>().isKinematic && rock.hookCounter > 0);
         Assert.Equal("closed_claw", claw.GetComponent<SpriteRenderer>().sprite.name);
         Until(() => claw == null);
         Assert.True(rock.transform.parent == gun.transform && gun.asteroid_instance == rock.gameObject);
+        Wait(0.5);
         Assert.True(Near(rock.transform.localPosition, new Vector3(5.5f, 0, 0)));
     }
 
@@ -238,13 +238,14 @@ public class JobTests
         Until(() => Get<Animation>("MeteorShowerText").isPlaying, 40);
 
         GravityGun gun = Find("P1").transform.GetComponentInChildren<GravityGun>();
-        Asteroid held = Rock(0, 0), shot = Rock(0, 0), free = Rock(0, 0);
+        Asteroid held = Rock(0, 0), shot = Rock(0, 0), free = Rock(0, 0), lost = Rock(0, 0);
         held.transform.parent = gun.transform;
         held.IsHooked();
         shot.ShotAsteroid(2);
         EngineHost.Touch(held.gameObject, free.gameObject);
+        EngineHost.Touch(lost.gameObject, Find("Destroyer"));
         Wait(0.04);
-        Assert.True(held.GetComponent<Collider2D>().enabled && !free.GetComponent<Collider2D>().enabled);
+        Assert.True(held.GetComponent<Collider2D>().enabled && !free.GetComponent<Collider2D>().enabled && !lost.GetComponent<Collider2D>().enabled);
         EngineHost.Touch(held.gameObject, shot.gameObject);
         Wait(0.04);
         Assert.False(held.GetComponent<Collider2D>().enabled || shot.GetComponent<Collider2D>().enabled);
@@ -423,6 +424,7 @@ public class JobTests
     public void TheEliminationRoundEndsWhenATeamHasNoPlayersLeft()
     {
         Open("planetoid");
+        Tap(0, "Action1"); // a jump, which starts no other game
         PlayerStatus p1 = Get<PlayerStatus>("P1");
         GameObject p2 = Find("P2");
         for (int exit = 1; exit <= 4; exit++)
@@ -462,11 +464,17 @@ public class JobTests
     [Fact]
     public void StarsDriftAndTurnBackAndTheRingGetsItsEdge()
     {
-        Open("VictoryUS");
+        Open("domination_mode");
+        Wait(15);
+        GameManager.Instance.DomRoundOver(1);
+        Until(() => Scene == "VictoryUS");
+        float arrived = Time.time;
         Wait(0.04);
         Rigidbody2D stars = Get<Rigidbody2D>("Stars");
         Assert.True(stars.velocity == new Vector2(1.5f, 0) && Get<Rigidbody2D>("StarsAdjacent").velocity == new Vector2(1.5f, 1.5f));
-        Until(() => Time.time > 15.02f);
+        Wait(14.9);
+        Assert.False(Get<SpriteRenderer>("Stars").flipY);
+        Until(() => Time.time > arrived + 15.02f);
         Assert.True(stars.velocity == new Vector2(-1.5f, 0) && Get<SpriteRenderer>("Stars").flipY);
         Assert.True(Get<Rigidbody2D>("StarsAdjacent").velocity == new Vector2(-1.5f, -1.5f));
 

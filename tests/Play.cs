@@ -43,6 +43,14 @@ static class Play
         return rock;
     }
 
+    // What the host's show prints for an object.
+    public static string Show(string name)
+    {
+        var output = new StringWriter();
+        Commands.Run("show " + name, output);
+        return output.ToString();
+    }
+
     public static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
 
     public static GameObject Find(string name) => Commands.Find(name);
