@@ -227,7 +227,8 @@ public static class Scenes
         cosmonaut.SetActive(false);
         GameObject astronaut = Player(0, null, -8, 4, false);
         astronaut.name = "Astronaut";
-        astronaut.GetComponent<Rigidbody2D>().isKinematic = true; // floats where it shows until the push
+        // It floats where it shows until the push moves it.
+        astronaut.GetComponent<Rigidbody2D>().isKinematic = true;
         roots.Remove(rocketSoviet);
         roots.Remove(astronaut);
 
