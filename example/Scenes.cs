@@ -358,7 +358,7 @@ public static class Scenes
     {
         GameObject planet = Make(name, null, "Planetoid", x, y);
         Planetoid planetoid = planet.AddComponent<Planetoid>();
-        planetoid.planet_sprites = Art("planet", 4);
+        planetoid.planet_sprites = Art("planet", 5);
         if (orbits)
             planetoid.orbital_center = Root("Center");
         planet.AddComponent<Collider2D>().isTrigger = true;

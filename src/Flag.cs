@@ -73,12 +73,12 @@ public class Flag : MonoBehaviour
         // or beyond holds.
         if (this.capture_percent > 0 && this.capture_percent < 100f)
         {
-            this.capture_percent -= this.capture_rate * 0.1f;
+            this.capture_percent = Mathf.Max(0f, this.capture_percent - this.capture_rate * 0.1f);
         }
 
         else if (this.capture_percent < 0 && this.capture_percent > -100f)
         {
-            this.capture_percent += this.capture_rate * 0.1f;
+            this.capture_percent = Mathf.Min(0f, this.capture_percent + this.capture_rate * 0.1f);
         }
     }
 

@@ -43,6 +43,7 @@ public class GameManager : MonoBehaviour {
     private Parallax parallax;
 
     private Coroutine game_play_coroutine;
+    private Coroutine round_coroutine;
 
     public bool test1;
 
@@ -89,7 +90,7 @@ public class GameManager : MonoBehaviour {
         foreach (InputDevice device in InputManager.Devices)
         {
             inputDevice = device;
-            if (!debug_mode && !tutorial && inputDevice.Action1)
+            if (!debug_mode && !tutorial && inputDevice.Action1.WasPressed)
             {
                 gameMode = "domination_mode";
                 tutorial = true;
@@ -124,7 +125,8 @@ public class GameManager : MonoBehaviour {
                     message_text.text = string.Empty;
 
 
-                    StartCoroutine(SceneTransition(gameMode));
+                    if (debug_mode)
+                        StartCoroutine(SceneTransition(gameMode));
 
                     GetComponent<AudioSource>().clip = background_music;
                     GetComponent<AudioSource>().Play();
@@ -193,6 +195,7 @@ public class GameManager : MonoBehaviour {
                     ready = false;
                     StartCoroutine(FindObjectOfType<Fader>().FadeAndLoadScene(Fader.FadeDirection.Out, "TitleScreen"));
                     StopCoroutine(game_play_coroutine);
+                    StopCoroutine(round_coroutine);
                     game_play_coroutine = StartCoroutine(GamePlay());
                     break;
             }
@@ -242,7 +245,7 @@ public class GameManager : MonoBehaviour {
         }
         else
         {
-            yield return StartCoroutine(DominationRound());
+            yield return round_coroutine = StartCoroutine(DominationRound());
         }
 
         if(winning_team != 0)
@@ -307,7 +310,6 @@ public class GameManager : MonoBehaviour {
     IEnumerator RoundEnding()
     {
         yield return StartCoroutine(GetWinningTeam());
-        yield return StartCoroutine(EndMessage());
 
         if(winning_team == 1)
         {

@@ -73,7 +73,8 @@ public class Parallax : MonoBehaviour {
 
     void OnDisable()
     {
-        StopCoroutine(cor);
+        if (cor != null)
+            StopCoroutine(cor);
     }
 
     IEnumerator UpdateCameraPosition()

@@ -60,7 +60,7 @@ public class Planetoid : MonoBehaviour {
 
     void ChoosePlanetSprite(){
 
-            int temp_sprite = Random.Range(0, 4);
+            int temp_sprite = Random.Range(0, planet_sprites.Length);
 
             GetComponent<SpriteRenderer>().sprite = planet_sprites[temp_sprite];
         }

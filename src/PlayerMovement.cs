@@ -33,6 +33,7 @@ public class PlayerMovement : MonoBehaviour {
     // if player is stunned
     bool in_orbit;
     public bool stunned = false;
+    Coroutine stun_coroutine;
 
     public bool in_annulus = false;
     public bool in_planetoid = false;
@@ -192,7 +193,9 @@ public class PlayerMovement : MonoBehaviour {
 
     // called when hit by an asteroid
     public void StunPlayer() {
-        StartCoroutine(Stunned());
+        if (stun_coroutine != null)
+            StopCoroutine(stun_coroutine);
+        stun_coroutine = StartCoroutine(Stunned());
     }
 
     // so the stun effect can wear off after a few seconds
@@ -206,7 +209,7 @@ public class PlayerMovement : MonoBehaviour {
 
     //Controls: pay attention to XBOX 360 vs. XBOX ONE!!! They're mirrored anyway, though.
     private void Controls(InControl.InputDevice inputDevice) {
-        if ((inputDevice.Action1 || inputDevice.LeftBumper) && on_surface) { //A || LEFT BUMPER
+        if ((inputDevice.Action1.WasPressed || inputDevice.LeftBumper.WasPressed) && on_surface) { //A || LEFT BUMPER
             Jump();
         }
         else if (inputDevice.Action2) { //B

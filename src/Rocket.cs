@@ -40,6 +40,7 @@ public class Rocket : MonoBehaviour {
     // destroy rocket
     void OnBecameInvisible() {
         if (Time.time - current_time < 3f) {
+            Destroy(gameObject, 3f - (Time.time - current_time));
             return;
         }
 

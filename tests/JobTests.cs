@@ -142,7 +142,7 @@ public class JobTests
         Assert.Contains("bools [[moving, False]]", Show("P1"));
         Vector2 before = p1.GetComponent<Rigidbody2D>().velocity;
         Tap(0, "Action1");
-        Assert.True((p1.GetComponent<Rigidbody2D>().velocity - before).magnitude > 8);
+        Assert.InRange((p1.GetComponent<Rigidbody2D>().velocity - before).magnitude, 8, 15);
 
         Run("part P1 Planetoid1", "wait 0.04");
         Assert.True(p1.transform.parent == null && !movement.on_surface);
@@ -391,6 +391,15 @@ public class JobTests
         Assert.Equal(1, Get<Image>("Exit_Background").color.a);
         Tap(0, "Action1");
         Until(() => Scene == "TitleScreen");
+
+        // In a round begun on the title, the A that picks Exit starts no new game.
+        ToRound();
+        Wait(4);
+        Tap(0, "Menu");
+        Tap(0, "DPadDown");
+        Tap(0, "Action1");
+        Wait(4);
+        Assert.Equal("TitleScreen", Scene);
     }
 
     [Fact]
@@ -418,6 +427,8 @@ public class JobTests
         Tap(3, "Action4");
         Assert.False(gm.gameOver);
         Until(() => Scene == "domination_mode");
+        Until(() => Object.FindObjectOfType<Rocket>() != null);
+        Assert.Equal(2, Resources.FindObjectsOfTypeAll<Rocket>().Count(r => r.gameObject.activeInHierarchy));
     }
 
     [Fact]
@@ -436,6 +447,9 @@ public class JobTests
         }
         Assert.False(p1.gameObject.activeSelf || p2.activeSelf);
         Until(() => Scene == "VictorySoviets");
+        GameObject stars = Find("Stars");
+        Wait(0.5);
+        Assert.True(stars != null);
     }
 
     [Fact]
