@@ -86,10 +86,8 @@ public class GameManager : MonoBehaviour {
     
     void Update()
     {
-        InputDevice inputDevice;
-        foreach (InputDevice device in InputManager.Devices)
+        foreach (InputDevice inputDevice in InputManager.Devices)
         {
-            inputDevice = device;
             if (!debug_mode && !tutorial && inputDevice.Action1.WasPressed)
             {
                 gameMode = "domination_mode";
@@ -202,31 +200,31 @@ public class GameManager : MonoBehaviour {
             pause_counter = 0;
         }
 
-        Color temp1 = GameObject.Find("Continue_Background").GetComponent<Image>().color;
-        Color temp2 = GameObject.Find("Restart_Background").GetComponent<Image>().color;
-        Color temp3 = GameObject.Find("Exit_Background").GetComponent<Image>().color;
+        Color continue_color = GameObject.Find("Continue_Background").GetComponent<Image>().color;
+        Color restart_color = GameObject.Find("Restart_Background").GetComponent<Image>().color;
+        Color exit_color = GameObject.Find("Exit_Background").GetComponent<Image>().color;
         switch (pause_counter % 3)
         {
             case 0:
-                temp1 = new Color(temp1.r, temp1.g, temp1.b, 1);
-                temp2 = new Color(temp2.r, temp2.g, temp2.b, 0);
-                temp3 = new Color(temp3.r, temp3.g, temp3.b, 0);
+                continue_color = new Color(continue_color.r, continue_color.g, continue_color.b, 1);
+                restart_color = new Color(restart_color.r, restart_color.g, restart_color.b, 0);
+                exit_color = new Color(exit_color.r, exit_color.g, exit_color.b, 0);
                 break;
             case 1:
-                temp1 = new Color(temp1.r, temp1.g, temp1.b, 0);
-                temp2 = new Color(temp2.r, temp2.g, temp2.b, 1);
-                temp3 = new Color(temp3.r, temp3.g, temp3.b, 0);
+                continue_color = new Color(continue_color.r, continue_color.g, continue_color.b, 0);
+                restart_color = new Color(restart_color.r, restart_color.g, restart_color.b, 1);
+                exit_color = new Color(exit_color.r, exit_color.g, exit_color.b, 0);
                 break;
             case 2:
-                temp1 = new Color(temp1.r, temp1.g, temp1.b, 0);
-                temp2 = new Color(temp2.r, temp2.g, temp2.b, 0);
-                temp3 = new Color(temp3.r, temp3.g, temp3.b, 1);
+                continue_color = new Color(continue_color.r, continue_color.g, continue_color.b, 0);
+                restart_color = new Color(restart_color.r, restart_color.g, restart_color.b, 0);
+                exit_color = new Color(exit_color.r, exit_color.g, exit_color.b, 1);
                 break;
         }
 
-        GameObject.Find("Continue_Background").GetComponent<Image>().color = temp1;
-        GameObject.Find("Restart_Background").GetComponent<Image>().color = temp2;
-        GameObject.Find("Exit_Background").GetComponent<Image>().color = temp3;
+        GameObject.Find("Continue_Background").GetComponent<Image>().color = continue_color;
+        GameObject.Find("Restart_Background").GetComponent<Image>().color = restart_color;
+        GameObject.Find("Exit_Background").GetComponent<Image>().color = exit_color;
     }
 
 
@@ -363,7 +361,7 @@ public class GameManager : MonoBehaviour {
     // Check if a team has won.
     bool OneTeamLeft()
     {
-        int usa_left = 0, soviets_still = 0;
+        int usa_left = 0, soviets_left = 0;
         for (int i = 0; i < players.Length; i++)
         {
             if (players[i].activeInHierarchy)
@@ -375,12 +373,12 @@ public class GameManager : MonoBehaviour {
 
                 else
                 {
-                    soviets_still++;
+                    soviets_left++;
                 }
             }
         }
 
-        if(usa_left == 0 || soviets_still == 0)
+        if(usa_left == 0 || soviets_left == 0)
         {
             return true;
         }
@@ -390,8 +388,7 @@ public class GameManager : MonoBehaviour {
 
     public IEnumerator CameraShake()
     {
-        Vector3 cam_pos;
-        cam_pos = Camera.main.transform.position;
+        Vector3 cam_pos = Camera.main.transform.position;
 
         // How long the object should shake for.
         for(int i = 0; i < 10; i++)
