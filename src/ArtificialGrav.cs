@@ -36,8 +36,6 @@ public class ArtificialGrav : MonoBehaviour
             net_grav += grav_direction;
         }
 
-        Vector2 grav_2d = new Vector2(net_grav.x, net_grav.y);
-
-        return grav_2d;
+        return new Vector2(net_grav.x, net_grav.y);
     }
 }

@@ -185,7 +185,7 @@ public class Asteroid : MonoBehaviour
 
         // The broken prefab is parented to this asteroid so it disappears with it when the delayed
         // Destroy runs.
-        GameObject brokenAsteroid = Instantiate(this.destroyedAsteroid, this.transform.position, Quaternion.identity, this.transform);
+        Instantiate(this.destroyedAsteroid, this.transform.position, Quaternion.identity, this.transform);
         yield return new WaitForSeconds(0.15f);
 
         Destroy(this.gameObject);

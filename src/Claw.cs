@@ -154,7 +154,7 @@ public class Claw : MonoBehaviour
         // the claw, with x scale equal to distance divided by 1.1.
         Vector3 offset = this.transform.parent.position - this.transform.parent.parent.position;
         this.rope_instance.transform.position = this.transform.parent.position + offset/2.5f+
-        this.transform.parent.transform.up*0.07f;
+        this.transform.parent.up*0.07f;
         
         Vector2 direction = this.transform.position - this.rope_instance.transform.position;
         float angle = Mathf.Atan2(direction[1],direction[0]);
@@ -195,7 +195,7 @@ public class Claw : MonoBehaviour
 
     private void HookPlayer(GameObject player)
     {
-        if (player == this.transform.parent.transform.parent.gameObject)
+        if (player == this.transform.parent.parent.gameObject)
         {
             return;
         }

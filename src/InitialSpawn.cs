@@ -38,7 +38,7 @@ public class InitialSpawn : MonoBehaviour
         players[3].transform.position = new Vector2(6.5f, -4.0f);
 
         for (int i = 0; i < 4; i++)
-            StartCoroutine(players[i].gameObject.GetComponent<PlayerDamage>().Invulnerable(2f));
+            StartCoroutine(players[i].GetComponent<PlayerDamage>().Invulnerable(2f));
 
     }
 }

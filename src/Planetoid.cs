@@ -60,9 +60,7 @@ public class Planetoid : MonoBehaviour {
 
     void ChoosePlanetSprite(){
 
-            int temp_sprite = Random.Range(0, planet_sprites.Length);
-
-            GetComponent<SpriteRenderer>().sprite = planet_sprites[temp_sprite];
+            GetComponent<SpriteRenderer>().sprite = planet_sprites[Random.Range(0, planet_sprites.Length)];
         }
     
 }

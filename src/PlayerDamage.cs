@@ -103,8 +103,7 @@ public class PlayerDamage : MonoBehaviour {
 
 
                 // apply force to the player in the opposite direction of the force
-                Vector2 knockbackForce = new Vector2(0,0);
-                knockbackForce = ((transform.position - collision.transform.position).normalized);
+                Vector2 knockbackForce = (transform.position - collision.transform.position).normalized;
                 rb.AddForce(knockbackForce * impact_factor, ForceMode2D.Impulse);
 
                 //spawn indicators after being hit
@@ -179,7 +178,7 @@ public class PlayerDamage : MonoBehaviour {
             // make it change size on hit based on how big it is
             if (playerStatus.team_num == 1) {
                 // get a random float that we set the size of the piece to
-                float random = Random.Range(0.05f, 0.2f); ;
+                float random = Random.Range(0.05f, 0.2f);
                 indicator.transform.localScale = new Vector3(random, random, random);
             }
             if (playerStatus.team_num == 2) {

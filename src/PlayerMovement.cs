@@ -133,7 +133,7 @@ public class PlayerMovement : MonoBehaviour {
 
         // if they are on the surface, they will try to orient in the direction of the planetoid center
         if (on_surface) {
-            upDirection = (Vector2)transform.parent.position - (Vector2)transform.position;
+            upDirection = transform.parent.position - transform.position;
             upDirection.Normalize();
 
             //Planetoid gravity

@@ -50,7 +50,7 @@ public class TitleSpawner : MonoBehaviour
                 asteroidPrefab = smallAsteroid;
             }
 
-            var item = Instantiate(asteroidPrefab, asteroidSpawnPos + transform.TransformPoint(0, 0, 0), gameObject.transform.rotation);
+            Instantiate(asteroidPrefab, asteroidSpawnPos + transform.TransformPoint(0, 0, 0), gameObject.transform.rotation);
 
             yield return new WaitForSeconds(spawnWait);
         }
