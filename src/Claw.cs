@@ -60,8 +60,8 @@ public class Claw : MonoBehaviour
     {
         // Offset from the claw back to the launcher; the claw is turned 180 degrees from it and
         // the offset also sets the return velocity.
-        Vector3 force = ( this.transform.parent.position-this.transform.position);
-        float angle = Mathf.Atan2(force.y,force.x) * Mathf.Rad2Deg;
+        Vector3 to_launcher = ( this.transform.parent.position-this.transform.position);
+        float angle = Mathf.Atan2(to_launcher.y,to_launcher.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler(0, 0, angle + 180);
 
         if (Vector3.Distance(this.spawn_position, this.transform.position) > this.range)
@@ -89,15 +89,15 @@ public class Claw : MonoBehaviour
         else if (returning)
         {
             // limits effective speed to min_speed if the claw gets too close
-            if (force.magnitude < this.min_speed)
+            if (to_launcher.magnitude < this.min_speed)
             {
-                rb.velocity = force.normalized*this.min_speed;
+                rb.velocity = to_launcher.normalized*this.min_speed;
             }
             else
             {
                 // Velocity equals the offset, so speed in units per second matches the distance: 8
                 // units away returns at 8, and under min_speed the floor applies.
-                rb.velocity = force;
+                rb.velocity = to_launcher;
             }
             
             if (hooked_player)

@@ -101,11 +101,11 @@ public class GravityGun : MonoBehaviour {
             horiz_input = inputDevice.RightStickX;
         }
 
-        bool captured = inputDevice.RightBumper && inputDevice.RightBumper.WasPressed;
+        bool fire_pressed = inputDevice.RightBumper && inputDevice.RightBumper.WasPressed;
 
 
         // Shoot an asteroid
-        if (captured && asteroid_instance && !claw_instance)
+        if (fire_pressed && asteroid_instance && !claw_instance)
         {
             // The bumper was pressed, but you don't have the asteroid, since it was taken or lost,
             // so reset the asteroid.
@@ -128,7 +128,7 @@ public class GravityGun : MonoBehaviour {
 
             AudioSource.PlayClipAtPoint(asteroid_throw__noise, Camera.main.transform.position);
         }
-        else if (captured && asteroid_instance == null && claw_instance == null && Time.time - current_time > claw_cooldown)
+        else if (fire_pressed && asteroid_instance == null && claw_instance == null && Time.time - current_time > claw_cooldown)
         {
 
             current_time = Time.time;

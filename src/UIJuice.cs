@@ -71,9 +71,9 @@ public class UIJuice : MonoBehaviour {
         * Some of these things in here are a bit sloppy, but it took me a hot minute to figure out this logic, so i'd rather not try and fix it
         */
         if (rocket_vibrate) {
-            float random1 = starting_pos.x + Random.Range(-0.2f, 0.2f);
-            float random2 = starting_pos.y + Mathf.Sin(Time.time * 10.0f) * 0.2f;
-            rocket.transform.position = new Vector2(random1, random2);
+            float jitter_x = starting_pos.x + Random.Range(-0.2f, 0.2f);
+            float jitter_y = starting_pos.y + Mathf.Sin(Time.time * 10.0f) * 0.2f;
+            rocket.transform.position = new Vector2(jitter_x, jitter_y);
 
             // if team 1's score becomes greater than team 2's score while already playing the team 2's rocket, stop it and update the new one
             if (flag_manager.scores[0] > flag_manager.scores[1] && winning == "soviets") {
