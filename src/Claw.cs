@@ -77,7 +77,7 @@ public class Claw : MonoBehaviour
             {
                 child.parent = this.transform.parent;
                 child.localPosition = new Vector3(5.5f,0,0);
-                child.localRotation = Quaternion.Euler(0, 0, 0);
+                child.localRotation = Quaternion.identity;
                 child.localScale = new Vector3(child.localScale.y*0.15f/0.2f, child.localScale.y, child.localScale.y);
             }
             

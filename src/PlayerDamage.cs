@@ -62,11 +62,11 @@ public class PlayerDamage : MonoBehaviour {
         if (invul && Time.time - currentTime > 0.1f) {
             // flash sprite alpha between 0 and 1
             currentTime = Time.time;
-            sr.color = sr.color == new Color(1f, 1f, 1f, 1f) ? new Color(1f, 1f, 1f, 0.3f) : new Color(1f, 1f, 1f, 1f);
+            sr.color = sr.color == Color.white ? new Color(1f, 1f, 1f, 0.3f) : Color.white;
         }
         else if (!invul) {
             // make sure that the color is reset for the players at the end of invulnerability
-            sr.color = new Color(1f, 1f, 1f, 1f);
+            sr.color = Color.white;
         }
         
         Vector3 pos = (this.transform.position - Camera.main.transform.position);
