@@ -179,9 +179,9 @@ public class Asteroid : MonoBehaviour
     Coroutine shatter;
     IEnumerator PlayDestroyAnimation()
     {
-        Color tmp = this.GetComponent<SpriteRenderer>().color;
-        tmp.a = 0f;               
-        this.GetComponent<SpriteRenderer>().color = tmp;
+        Color color = this.GetComponent<SpriteRenderer>().color;
+        color.a = 0f;
+        this.GetComponent<SpriteRenderer>().color = color;
 
         // The broken prefab is parented to this asteroid so it disappears with it when the delayed
         // Destroy runs.

@@ -192,8 +192,8 @@ public class PlayerDamage : MonoBehaviour {
             indicator.transform.parent = indicator_folder;
 
             // get a random number that we set the rotation to
-            float random2 = Random.Range(-200.0f, 200.0f);
-            indicator.GetComponent<Rigidbody2D>().angularVelocity = random2;
+            float spin = Random.Range(-200.0f, 200.0f);
+            indicator.GetComponent<Rigidbody2D>().angularVelocity = spin;
         }
     }
 }

@@ -49,9 +49,9 @@ public class Rocket : MonoBehaviour {
 
     IEnumerator StopRocket() {
         stopped = true;
-        Vector2 temp = rb.velocity;
+        Vector2 saved_velocity = rb.velocity;
         rb.velocity = Vector2.zero;
         yield return new WaitForSeconds(0.5f);
-        rb.velocity = temp;
+        rb.velocity = saved_velocity;
     }
 }
